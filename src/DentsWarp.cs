@@ -54,7 +54,8 @@ namespace LanviVio.Norvitra.Effects
 			double scale = Math.Min(rect.Width, rect.Height) / 800d;
 
 			ThreeAmountsConfigToken effectParameters = parameters as ThreeAmountsConfigToken;
-			// A scale slider of 0 makes xScale zero, and the reciprocals below become infinite.
+			// A scale slider of 0 makes xScale zero; its reciprocal is then taken as 0, so with
+			// amtScale also 0 no pixel moves.
 			xScale = scale * effectParameters.Amount1;
 			yScale = xScale;
 			amount = effectParameters.Amount2/100d;
@@ -63,7 +64,7 @@ namespace LanviVio.Norvitra.Effects
 			turbulence = effectParameters.Amount3/10d;
 			
 
-			xScaleR = 1.0f/xScale;
+			xScaleR = xScale == 0 ? 0 : 1.0f/xScale;
 			yScaleR = 1.0f/yScale;
 			// Displacement distance in pixels grows with both the amount fraction and the noise
 			// scale.
