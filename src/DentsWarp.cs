@@ -54,8 +54,8 @@ namespace LanviVio.Norvitra.Effects
 			double scale = Math.Min(rect.Width, rect.Height) / 800d;
 
 			ThreeAmountsConfigToken effectParameters = parameters as ThreeAmountsConfigToken;
-			// A scale slider of 0 makes xScale zero; its reciprocal is then taken as 0, so with
-			// amtScale also 0 no pixel moves.
+			// A scale slider of 0 makes xScale and yScale zero; their reciprocals are then taken as
+			// 0, so with amtScale also 0 no pixel moves.
 			xScale = scale * effectParameters.Amount1;
 			yScale = xScale;
 			amount = effectParameters.Amount2/100d;
@@ -65,7 +65,7 @@ namespace LanviVio.Norvitra.Effects
 			
 
 			xScaleR = xScale == 0 ? 0 : 1.0f/xScale;
-			yScaleR = 1.0f/yScale;
+			yScaleR = yScale == 0 ? 0 : 1.0f/yScale;
 			// Displacement distance in pixels grows with both the amount fraction and the noise
 			// scale.
 			amtScale =  amount * yScale;
