@@ -24,7 +24,7 @@ namespace LanviVio.Norvitra.Effects
 
 
 
-    #region Construcotrs
+    #region Constructors
 
     /// <summary>
     /// Leaves all four fields at zero; the values are expected to be set through the properties
