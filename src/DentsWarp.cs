@@ -64,8 +64,8 @@ namespace LanviVio.Norvitra.Effects
 			turbulence = effectParameters.Amount3/10d;
 			
 
-			xScaleR = xScale == 0 ? 0 : 1.0f/xScale;
-			yScaleR = yScale == 0 ? 0 : 1.0f/yScale;
+			xScaleR = xScale == 0 ? 0 : 1.0/xScale;
+			yScaleR = yScale == 0 ? 0 : 1.0/yScale;
 			// Displacement distance in pixels grows with both the amount fraction and the noise
 			// scale.
 			amtScale =  amount * yScale;
