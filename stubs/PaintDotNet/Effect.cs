@@ -95,8 +95,10 @@ namespace PaintDotNet.Effects
         public int Amount3 { get; set; }
     }
 
-    public class EffectConfigDialog : Form
+    /// <summary>The host's dialog window; here it only holds its title, so no display is needed.</summary>
+    public class EffectConfigDialog
     {
+        public string Text { get; set; }
     }
 
     /// <summary>Holds one slider's settings; no slider is drawn.</summary>
